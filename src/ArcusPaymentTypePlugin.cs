@@ -4,7 +4,6 @@ using Resto.Front.Api;
 using Resto.Front.Api.ArcusPlugin.Logger;
 using Resto.Front.Api.ArcusPlugin.Properties;
 using Resto.Front.Api.Attributes;
-using Resto.Front.Api.Attributes.JetBrains;
 using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Payments;

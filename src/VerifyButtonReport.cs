@@ -113,8 +113,11 @@ namespace Resto.Front.Api.ArcusPlugin
             try
             {
                 ArcusOperationDriver.ExecuteOperation(
+                    sum: null,
+                    orderId: null,
                     operationCode: codeInt,
-                    printReceipt: printer
+                    printer: printer,
+                    chequeCount: 1
                 );
             }
             catch (PaymentActionFailedException ex)
