@@ -15,9 +15,6 @@ namespace Resto.Front.Api.Exceptions
     // Thrown by the till when it refuses to register a payment system.
     public class PaymentSystemRegistrationException : Exception
     {
-        public PaymentSystemRegistrationException(string message) : base(message)
-        {
-        }
     }
 }
 
