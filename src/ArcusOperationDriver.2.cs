@@ -33,6 +33,10 @@ namespace Resto.Front.Api.ArcusPlugin {
                 throw new PaymentActionFailedException(ResourceText.OperationFailed);
             }
 
+            // The terminal writes a new slip on each exchange; one left from an earlier operation must not be printed again.
+            string filename = Path.Combine(Properties.Settings.Default.ArcusFolder, Properties.Settings.Default.SlipPath);
+            if (File.Exists(filename)) File.Delete(filename);
+
             SAPacketObj request = new SAPacketObj {
                 OperationCode = operationCode,
                 CardEntryMode = CardEntryMode
@@ -65,8 +69,6 @@ namespace Resto.Front.Api.ArcusPlugin {
                 throw new PaymentActionFailedException(e.Message);
             }
             LogXml(repanswer);
-
-            string filename = Path.Combine(Properties.Settings.Default.ArcusFolder, Properties.Settings.Default.SlipPath);
 
             // Load Receipt
             if (!File.Exists(filename)) {

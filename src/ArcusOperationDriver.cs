@@ -28,6 +28,10 @@ namespace Resto.Front.Api.ArcusPlugin
                 throw new PaymentActionFailedException(ResourceText.OperationFailed);
             }
 
+            // The terminal writes a new slip on each exchange; one left from an earlier operation must not be printed again.
+            var filePath = Path.Combine(Properties.Settings.Default.ArcusFolder, Properties.Settings.Default.SlipPath);
+            if (File.Exists(filePath)) File.Delete(filePath);
+
             var packetClass = Type.GetTypeFromCLSID(new Guid("69ABA4AF-536D-497D-A0D7-6956AEA24CF5"));
             var requestPacket = (SAPacketObj)Activator.CreateInstance(packetClass);
             var responsePacket = (SAPacketObj)Activator.CreateInstance(packetClass);
@@ -74,8 +78,6 @@ namespace Resto.Front.Api.ArcusPlugin
             {
                 throw new PaymentActionFailedException($"Payment failed. RRN not found");
             }
-
-            var filePath = Path.Combine(Properties.Settings.Default.ArcusFolder, Properties.Settings.Default.SlipPath);
 
             if (!File.Exists(filePath))
             {

@@ -39,6 +39,25 @@ namespace Resto.Front.Api.ArcusPlugin.Tests
         }
 
         [Fact]
+        public void Pay_RemovesTheSlipOfAnEarlierOperation_BeforeTheExchange()
+        {
+            using (var till = new Till())
+            {
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+                var slip = Path.Combine(folder, "cheq.out");
+                File.WriteAllText(slip, "slip of an earlier operation");
+                till.Set("ArcusFolder", folder);
+                var order = new Order { Id = Guid.NewGuid(), Number = 15 };
+
+                // Without the terminal's COM objects the exchange fails here, after the folder is prepared.
+                Assert.ThrowsAny<Exception>(() => new ArcusPaymentProcessor().Pay(10.5m, order, null, Guid.Empty, null, null, null, null, null, null));
+
+                Assert.False(File.Exists(slip));
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void CanPaySilentlyAndPreliminaryEditing_AnswerTrue()
         {
             var processor = new ArcusPaymentProcessor();
