@@ -39,13 +39,13 @@ namespace Resto.Front.Api.ArcusPlugin
                 // throw; Activator.CreateInstance does, so instances are created here as a
                 // presence check.
                 type = Type.GetTypeFromCLSID(new Guid("69ABA4AF-536D-497D-A0D7-6956AEA24CF5"));
-                var test1 = (ARCCOMLib.SAPacketObj)Activator.CreateInstance(type);
+                var requestPacket = (ARCCOMLib.SAPacketObj)Activator.CreateInstance(type);
 
                 type = Type.GetTypeFromCLSID(new Guid("69ABA4AF-536D-497D-A0D7-6956AEA24CF5"));
-                var test2 = (ARCCOMLib.SAPacketObj)Activator.CreateInstance(type);
+                var responsePacket = (ARCCOMLib.SAPacketObj)Activator.CreateInstance(type);
 
                 type = Type.GetTypeFromCLSID(new Guid("B69550A7-8488-4AFB-8A58-19A293920EAB"));
-                var test3 = (ARCCOMLib.PCPOSTConnectorObj)Activator.CreateInstance(type);
+                var connectorObject = (ARCCOMLib.PCPOSTConnectorObj)Activator.CreateInstance(type);
             }
             catch (Exception ex)
             {
