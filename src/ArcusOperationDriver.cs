@@ -24,7 +24,7 @@ namespace Resto.Front.Api.ArcusPlugin
 
             if (string.IsNullOrEmpty(Properties.Settings.Default.ArcusFolder) || !Directory.Exists(Properties.Settings.Default.ArcusFolder))
             {
-                _logger.ErrorOrder($"No folder configured: ArcusFolder setting is empty or the folder does not exist", orderId);
+                _logger.ErrorOrder("No folder configured: ArcusFolder setting is empty or the folder does not exist", orderId);
                 throw new PaymentActionFailedException(ResourceText.OperationFailed);
             }
 
@@ -42,7 +42,7 @@ namespace Resto.Front.Api.ArcusPlugin
             requestPacket.OperationCode = operationCode;
             requestPacket.CardEntryMode = CardEntryMode;
             if (sum != null)
-                requestPacket.Amount = (Math.Round(sum.Value * 100m)).ToString("G");
+                requestPacket.Amount = Math.Round(sum.Value * 100m).ToString("G");
             requestPacket.CurrencyCode = Properties.Settings.Default.CurrencyCode;
 
             if (!string.IsNullOrEmpty(context?.GetRollbackData()))
@@ -76,13 +76,13 @@ namespace Resto.Front.Api.ArcusPlugin
 
             if (operationCode == ArcusPaymentProcessor.PayOperationCode && Properties.Settings.Default.CheckRRN && string.IsNullOrEmpty(response.ReferenceNumber))
             {
-                throw new PaymentActionFailedException($"Payment failed. RRN not found");
+                throw new PaymentActionFailedException("Payment failed. RRN not found");
             }
 
             if (!File.Exists(filePath))
             {
                 _logger.ErrorOrder($"Slip file not found: {filePath}", orderId);
-                if (Convert.ToInt32(response.Status) != 1 || response.CommandResult != 0)
+                if (response.Status != 1 || response.CommandResult != 0)
                 {
                     _logger.ErrorOrder($"Not successful answer: status {response.Status}, result {response.CommandResult}", orderId);
                     throw new PaymentActionFailedException(response.TextResponse);
@@ -114,7 +114,7 @@ namespace Resto.Front.Api.ArcusPlugin
                 printer.Print(cheque);
             }
 
-            if (Convert.ToInt32(response.Status) != 1 || response.CommandResult != 0)
+            if (response.Status != 1 || response.CommandResult != 0)
             {
                 _logger.ErrorOrder($"Not successful answer: status {response.Status}, result {response.CommandResult}", orderId);
                 throw new PaymentActionFailedException(response.TextResponse);

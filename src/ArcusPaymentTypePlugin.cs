@@ -49,7 +49,7 @@ namespace Resto.Front.Api.ArcusPlugin
             }
             catch (Exception ex)
             {
-                _logger.Error($"Failed to create Arcus2 COM objects", ex);
+                _logger.Error("Failed to create Arcus2 COM objects", ex);
                 return;
             }
 
