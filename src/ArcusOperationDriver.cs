@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Xml.Linq;
 using ARCCOMLib;
-using Resto.Front.Api;
 using Resto.Front.Api.ArcusPlugin.Logger;
 using Resto.Front.Api.Data.Cheques;
 using Resto.Front.Api.Exceptions;

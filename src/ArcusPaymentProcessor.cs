@@ -1,5 +1,4 @@
 using System;
-using Resto.Front.Api.ArcusPlugin;
 using Resto.Front.Api.ArcusPlugin.Logger;
 using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Organization;

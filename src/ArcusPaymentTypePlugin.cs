@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Resto.Front.Api;
 using Resto.Front.Api.ArcusPlugin.Logger;
 using Resto.Front.Api.ArcusPlugin.Properties;
 using Resto.Front.Api.Attributes;

@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
-using Resto.Front.Api.ArcusPlugin.Properties;
 
 namespace Resto.Front.Api.ArcusPlugin.Properties
 {
